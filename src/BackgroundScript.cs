@@ -1,0 +1,39 @@
+using UnityEngine;
+
+public class BackgroundScript : MonoBehaviour
+{
+    public delegate void change_material(Material _soft);
+    public static event change_material ChangeMaterial;
+    public Material soft;
+    public Transform[] background;
+    public float[] speed;
+    private float position_player;
+    private Vector3 posiiton_background;
+    private Transform player;
+
+    private void Awake()
+    {
+        Manager.direction_scene = gameObject;
+        if (ChangeMaterial != null)
+        {
+            ChangeMaterial(soft);
+        }
+    }
+
+    private void Start()
+    {
+        player = Camera.main.transform;
+    }
+
+    private void LateUpdate()
+    {
+        position_player = player.position.x;
+        for (int i = 0; i < background.Length; i++)
+        {
+            // Each layer's x is the camera x times its speed factor; 0 keeps it still on
+            // screen-world and smaller values look farther away.
+            posiiton_background.x = position_player * speed[i];
+            background[i].position = posiiton_background;
+        }
+    }
+}
