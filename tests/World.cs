@@ -1,0 +1,42 @@
+using System;
+using System.Reflection;
+using UnityEngine;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+/// <summary>
+/// Base of every test: an empty engine world, no prefs, and every static field of the game's own
+/// types back at its default, as at a fresh start.
+/// </summary>
+public abstract class World
+{
+	protected World()
+	{
+		Engine.Reset();
+		ResetStatics();
+	}
+
+	protected static void ResetStatics()
+	{
+		foreach (Type type in typeof(Manager).Assembly.GetTypes())
+		{
+			foreach (FieldInfo field in type.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic))
+			{
+				if (!field.IsLiteral && !field.IsInitOnly)
+				{
+					field.SetValue(null, field.FieldType.IsValueType ? Activator.CreateInstance(field.FieldType) : null);
+				}
+			}
+		}
+	}
+
+	/// <summary>Runs frames of 1/60 s for the given time.</summary>
+	protected static void Wait(float seconds)
+	{
+		for (int i = 0; i < Math.Round(seconds * 60f); i++)
+		{
+			Engine.Frame();
+		}
+	}
+}
