@@ -14,7 +14,31 @@ public abstract class World
 	protected World()
 	{
 		Engine.Reset();
+		Engine.Prefs(null);
 		ResetStatics();
+	}
+
+	/// <summary>Starts the game again on what the last run saved, as a second launch.</summary>
+	protected static void Relaunch()
+	{
+		Engine.Reset();
+		ResetStatics();
+		Host.Start();
+	}
+
+	protected static string Text(string name)
+	{
+		return Host.Find(name).GetComponent<UnityEngine.UI.Text>().text;
+	}
+
+	protected static bool Shown(string name)
+	{
+		return Host.Find(name).activeInHierarchy;
+	}
+
+	protected static int Scene()
+	{
+		return UnityEngine.SceneManagement.SceneManager.GetActiveScene().buildIndex;
 	}
 
 	protected static void ResetStatics()

@@ -32,6 +32,20 @@ namespace UnityEngine
 		{
 			return Engine.Instantiate(original, t => { t.position = position; t.rotation = rotation; });
 		}
+		/// <summary>Every loaded object of the type, inactive ones too when asked.</summary>
+		public static T[] FindObjectsOfType<T>(bool includeInactive) where T : Object
+		{
+			List<T> found = new List<T>();
+			foreach (GameObject go in Engine.objects)
+			{
+				if (includeInactive || go.activeInHierarchy)
+				{
+					found.AddRange(go is T self ? new[] { self } : go.GetComponents<T>());
+				}
+			}
+			return found.ToArray();
+		}
+
 		public override string ToString() { return name + " (" + GetType().Name + ")"; }
 	}
 
@@ -97,6 +111,19 @@ namespace UnityEngine
 			return default(T);
 		}
 
+		public T[] GetComponents<T>()
+		{
+			List<T> found = new List<T>();
+			foreach (Component c in components)
+			{
+				if (c is T item && !c.destroyed)
+				{
+					found.Add(item);
+				}
+			}
+			return found.ToArray();
+		}
+
 		public T GetComponentInChildren<T>()
 		{
 			T[] all = GetComponentsInChildren<T>();
@@ -113,13 +140,7 @@ namespace UnityEngine
 
 		void Collect<T>(List<T> found)
 		{
-			foreach (Component c in components)
-			{
-				if (c is T item && !c.destroyed)
-				{
-					found.Add(item);
-				}
-			}
+			found.AddRange(GetComponents<T>());
 			foreach (Transform child in transform.children.ToArray())
 			{
 				if (child.gameObject.activeSelf)
@@ -214,6 +235,8 @@ namespace UnityEngine
 		Quaternion local_rotation = Quaternion.identity;
 
 		public Quaternion localRotation { get { return local_rotation; } set { local_rotation = value; } }
+		public int childCount { get { return children.Count; } }
+		public Transform GetChild(int index) { return children[index]; }
 		public Transform root { get { return parent_transform == null ? this : parent_transform.root; } }
 
 		public Transform parent
