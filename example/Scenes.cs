@@ -58,7 +58,7 @@ public static class Scenes
 	{
 		GameObject game = Obj("Game", null);
 		GameObject music = Obj("Music", game, false);
-		Sound(music, "none");
+		music.AddComponent<AudioSource>();
 		music.AddComponent<SoundScript>().clip = new[] { AudioClip.Create("track_a", 90000, 2, 1000, false), AudioClip.Create("track_b", 120000, 2, 1000, false), AudioClip.Create("track_c", 75000, 2, 1000, false) };
 		game.AddComponent<GameScript>().fond_sound = music;
 		game.AddComponent<PurchaseManager>();
@@ -144,10 +144,9 @@ public static class Scenes
 			feature.set = Many(6, k => Picture("U" + i + "Set" + k, feature.element[k], "set_no"));
 			feature.buy = Many(6, k => Picture("U" + i + "Buy" + k, feature.element[k], "buy").gameObject);
 			feature.image = Many(6, k => Art("upgrade" + k));
-			feature.price = new[] { 1000, 800, 1500, 2500, 1200, 3000 };
+			feature.price = new[] { 300, 150, 400, 500, 350, 450 };
 			return panel;
 		});
-		garage.feature = garage.panel[0].GetComponent<FeatureScript>();
 
 		GameObject extra = Extra(canvas, "", garage);
 		GameObject driver = Obj("Driver", canvas, true, "Finish");

@@ -224,6 +224,8 @@ public class GarageScript : MonoBehaviour
 	public void Trailer(int _trailer_unit)
 	{
 		trailer_bool = true;
+		trailer_now = 0;
+		feature = panel[transport_unit].GetComponent<FeatureScript>();
 		if (_trailer_unit == 2)
 		{
 			if (feature.save_unit[5] == 2)
@@ -370,7 +372,7 @@ public class GarageScript : MonoBehaviour
 	public void LoadScene()
 	{
 		Manager.transport_number = transport_unit;
-		Manager.trailer_number = trailer_now;
+		Manager.trailer_number = trailer_now < 0 ? -1 : trailer_unit + trailer_now;
 		// Build index 3 is the scene that reads transport_number and trailer_number.
 		SceneManager.LoadScene(3);
 	}
