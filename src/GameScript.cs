@@ -1178,6 +1178,7 @@ public class GameScript : MonoBehaviour
         PlayerPrefs.DeleteKey("Wheel_6");
         PlayerPrefs.DeleteKey("Wheel_7");
         PlayerPrefs.DeleteKey("Wheel_8");
+        PlayerPrefs.DeleteKey("Wheel_9");
 
         Application.Quit();
     }
