@@ -54,7 +54,7 @@ public static class Host
 	{
 		switch (word[0])
 		{
-			case "press": return Press(Active(word[1]), word[2], word.Length > 3 ? word[3] : null);
+			case "press": return Press(Find(word[1]), word[2], word.Length > 3 ? word[3] : null);
 			case "tap": return Tap(Active(word[1]));
 			case "drag":
 				Vector3 end = screen_centre + new Vector3(Number(word[1]), Number(word[2]), 0f);
@@ -83,7 +83,7 @@ public static class Host
 				return After("");
 			case "enter":
 			case "exit":
-				GameObject a = Active(word[1]), b = Active(word[2]);
+				GameObject a = word[0] == "enter" ? Active(word[1]) : Find(word[1]), b = word[0] == "enter" ? Active(word[2]) : Find(word[2]);
 				Part<Collider2D>(a);
 				Part<Collider2D>(b);
 				Engine.Contact(a, b, word[0] == "enter");

@@ -17,14 +17,14 @@ public static class Scenes
 	// Roads: the crossings at their left and right ends.
 	static readonly int[][] roads = { new[] { 0, 1 }, new[] { 1, 2 } };
 	// Places on the map: name, crossing, factory area (a negative one is a store), scene number,
-	// the stocks that its panel lists, and whether it needs power.
-	class Place { public string name; public int crossing, area, scene, factory; public int[] stock; public bool power; }
+	// the stocks that its panel lists with their cargo names, and whether it needs power.
+	class Place { public string name; public int crossing, area, scene, factory; public int[] stock, names; public bool power; }
 	static readonly Place[] places =
 	{
-		new Place { name = "Forest", crossing = 0, area = 0, scene = 0, factory = 0, stock = new[] { 0 } },
-		new Place { name = "Quarry", crossing = 1, area = 1, scene = 1, factory = 1, stock = new[] { 1 }, power = true },
-		new Place { name = "Station", crossing = 2, area = -1, scene = 2, factory = 2, stock = new[] { 27, 28 } },
-		new Place { name = "Farm", crossing = 1, area = 2, scene = 4, factory = 3, stock = new[] { 3 } },
+		new Place { name = "Forest", crossing = 0, area = 0, scene = 0, factory = 0, stock = new[] { 0 }, names = new[] { 0 } },
+		new Place { name = "Quarry", crossing = 1, area = 1, scene = 1, factory = 1, stock = new[] { 1 }, names = new[] { 1 }, power = true },
+		new Place { name = "Station", crossing = 2, area = -1, scene = 2, factory = 2, stock = new[] { 27, 28 }, names = new[] { 0, 1 } },
+		new Place { name = "Farm", crossing = 1, area = 2, scene = 4, factory = 3, stock = new[] { 3 }, names = new[] { 2 } },
 	};
 	// A place's exits lead to its crossing; places reached from no crossing use crossing 0.
 	static int CrossingOf(int scene)
@@ -252,7 +252,7 @@ public static class Scenes
 			factory.export = store ? null : Label(place.name + "Export", panel);
 			factory.import = store ? Label(place.name + "Import", panel) : null;
 			factory.unload = store ? Label(place.name + "Unload", panel) : null;
-			factory.name_index = Array.ConvertAll(place.stock, s => Math.Max(0, Array.IndexOf(Prefabs.cargo_index, s)));
+			factory.name_index = place.names;
 			factory.unit_index = place.stock;
 			factory.cargo_name = Many(place.stock.Length, k => Label(place.name + "Cargo" + k, panel));
 			factory.cargo_unit = Many(place.stock.Length, k => Label(place.name + "Count" + k, panel));
