@@ -69,7 +69,7 @@ static class Prefabs
 	{
 		GameObject frame = Sprite(name, parent, null, 0f, 0.5f, active);
 		GameObject platform = Sprite(name + "Platform", frame, "platform_tag");
-		platform.AddComponent<HingeJoint2D>();
+		platform.AddComponent<HingeJoint2D>().useMotor = true;
 		platform.AddComponent<FixedJoint2D>();
 		Body(platform, true);
 		platform.AddComponent<PlatformScript>();

@@ -305,7 +305,7 @@ public static class Scenes
 		expedient.cargo_import_save = scene_number == 2 || scene_number == 3 ? new[] { 27, 28 } : new[] { 11 };
 		if (scene_number != 4 && scene_number != 10)
 		{
-			GameObject crane = Sprite("Crane", root, null, -10f, 6f);
+			GameObject crane = Sprite("Crane", root, null, -39f, 6f);
 			crane.AddComponent<SliderJoint2D>();
 			crane.AddComponent<FixedJoint2D>();
 			GameObject boom = Sprite("Boom", crane);

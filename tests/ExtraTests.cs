@@ -7,17 +7,8 @@ public class ExtraTests : World
 {
 	static void Extra()
 	{
-		Host.Start();
-		Wait(3.1f);
-		Run("press Logo Language 0", "press Logo Next", "wait 0.1", "press Garage ActivePanel Extra");
-	}
-
-	static void Run(params string[] lines)
-	{
-		foreach (string line in lines)
-		{
-			Assert.Equal("", Host.Run(line));
-		}
+		Garage();
+		Run("press Garage ActivePanel Extra");
 	}
 
 	static void Ad(ShowResult result)

@@ -4,22 +4,6 @@ using Xunit;
 
 public class GarageTests : World
 {
-	// Launch, pick English and open the garage, as a player does.
-	static void Garage()
-	{
-		Host.Start();
-		Wait(3.1f);
-		Run("press Logo Language 0", "press Logo Next", "wait 0.1");
-	}
-
-	static void Run(params string[] lines)
-	{
-		foreach (string line in lines)
-		{
-			Assert.Equal("", Host.Run(line));
-		}
-	}
-
 	static Sprite Picture(string name)
 	{
 		return Host.Find(name).GetComponent<Image>().sprite;

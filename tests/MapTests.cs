@@ -7,17 +7,8 @@ public class MapTests : World
 	// From the start to the map with truck 0, the tutorial closed.
 	static void Map()
 	{
-		Host.Start();
-		Wait(3.1f);
-		Run("press Logo Language 0", "press Logo Next", "wait 0.1", "press Garage LoadScene", "wait 0.1", "press Map Pause");
-	}
-
-	static void Run(params string[] lines)
-	{
-		foreach (string line in lines)
-		{
-			Assert.Equal("", Host.Run(line));
-		}
+		Garage();
+		Run("press Garage LoadScene", "wait 0.1", "press Map Pause");
 	}
 
 	static Vector3 Local(string name)

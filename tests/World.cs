@@ -26,6 +26,23 @@ public abstract class World
 		Host.Start();
 	}
 
+	/// <summary>Typed commands, each of which the host must follow without a word.</summary>
+	protected static void Run(params string[] lines)
+	{
+		foreach (string line in lines)
+		{
+			Assert.Equal("", Host.Run(line));
+		}
+	}
+
+	/// <summary>From the start to the garage, in English.</summary>
+	protected static void Garage()
+	{
+		Host.Start();
+		Wait(3.1f);
+		Run("press Logo Language 0", "press Logo Next", "wait 0.1");
+	}
+
 	protected static string Text(string name)
 	{
 		return Host.Find(name).GetComponent<UnityEngine.UI.Text>().text;
