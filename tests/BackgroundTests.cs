@@ -84,4 +84,19 @@ public class BackgroundTests : World
 		Assert.Equal(6, Manager.cargo[1]);
 		Assert.Equal(900, Manager.cash);
 	}
+
+	[Fact]
+	public void EachProductionChainKeepsItsOwnCounter()
+	{
+		NewGame();
+		Manager.cargo[40] = 5;
+		Manager.cargo[43] = Manager.cargo[44] = Manager.cargo[45] = 40;
+		Steps(90);
+		Assert.Equal(0, Manager.cargo[23]);
+		Assert.Equal(5, Manager.cargo[40]);
+		Steps(10);
+		Assert.Equal(1, Manager.cargo[23]);
+		Steps(30);
+		Assert.Equal(4, Manager.cargo[40]);
+	}
 }
