@@ -275,7 +275,7 @@ namespace UnityEngine
 			set { local_rotation = parent_transform == null ? value : Quaternion.Inverse(parent_transform.rotation) * value; }
 		}
 
-		public Vector3 localEulerAngles { get { return local_rotation.eulerAngles; } set { local_rotation = Quaternion.Euler(value.x, value.y, value.z); } }
+		public Vector3 localEulerAngles { get { return local_rotation.eulerAngles; } }
 
 		public Vector3 TransformPoint(Vector3 point)
 		{
