@@ -83,7 +83,8 @@ public static class Host
 				return After("");
 			case "enter":
 			case "exit":
-				GameObject a = word[0] == "enter" ? Active(word[1]) : Find(word[1]), b = word[0] == "enter" ? Active(word[2]) : Find(word[2]);
+				Func<string, GameObject> touching = word[0] == "enter" ? Active : Find;
+				GameObject a = touching(word[1]), b = touching(word[2]);
 				Part<Collider2D>(a);
 				Part<Collider2D>(b);
 				Engine.Contact(a, b, word[0] == "enter");
