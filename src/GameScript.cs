@@ -733,18 +733,18 @@ public class GameScript : MonoBehaviour
 
                     if (Manager.cargo[23] < max_cargo[23])
                     {
-                        if (progress[16] > 8)
+                        if (progress[21] > 8)
                         {
                             Manager.cargo[23] = Manager.cargo[23] + 1;
-                            progress[16] = 0;
+                            progress[21] = 0;
 
                             Manager.cargo[45] = Mathf.Clamp((Manager.cargo[45] -= 1), 0, max_cargo[45]);
                         }
                         else
                         {
-                            progress[16] = progress[16] + 1;
+                            progress[21] = progress[21] + 1;
 
-                            if (progress[16] % 4 == 1)
+                            if (progress[21] % 4 == 1)
                             {
                                 Manager.cargo[44] = Mathf.Clamp((Manager.cargo[44] -= 1), 0, max_cargo[44]);
                                 Manager.cargo[43] = Mathf.Clamp((Manager.cargo[43] -= 1), 0, max_cargo[43]);

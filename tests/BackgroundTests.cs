@@ -91,6 +91,7 @@ public class BackgroundTests : World
 		NewGame();
 		Manager.cargo[40] = 5;
 		Manager.cargo[43] = Manager.cargo[44] = Manager.cargo[45] = 40;
+		Manager.cargo[46] = Manager.cargo[47] = Manager.cargo[48] = 40;
 		Steps(90);
 		Assert.Equal(0, Manager.cargo[23]);
 		Assert.Equal(5, Manager.cargo[40]);
