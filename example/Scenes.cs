@@ -180,15 +180,16 @@ public static class Scenes
 
 	static void Map()
 	{
-		GameObject go = Obj("Map", null);
+		// As the first visit shows it: centred on crossing 0, whose crossing alone is shown.
+		GameObject go = Obj("Map", null, true, null, -crossing_at[0].x, -crossing_at[0].y);
 		go.AddComponent<SpawnTransport>().transport = Prefabs.truck;
 		MapScripts map = go.AddComponent<MapScripts>();
-		map.label = Sprite("Label", go).transform;
+		map.label = Sprite("Label", go, null, crossing_at[0].x, crossing_at[0].y).transform;
 		map.label_area = crossing_at;
 		map.label_road = road_at;
 		map.area = Many(crossing_at.Length, c =>
 		{
-			GameObject crossing = Obj("Crossing" + c, go, true, "Respawn", crossing_at[c].x, crossing_at[c].y);
+			GameObject crossing = Obj("Crossing" + c, go, c == 0, "Respawn", crossing_at[c].x, crossing_at[c].y);
 			for (int r = 0; r < roads.Length; r++)
 			{
 				for (int end = 0; end < 2; end++)
@@ -208,7 +209,7 @@ public static class Scenes
 		map.addition_panel = Extra(go, "Map", null);
 		map.first_panel = Panel("Tutorial", go);
 		map.garage_panel = Panel("GaragePanel", go);
-		map.toggle_button = Picture("BackButton", go, "back").gameObject;
+		map.toggle_button = Picture("BackButton", go, "back", false).gameObject;
 		map.sound_icon = Picture("MapSoundIcon", go, "sound_on");
 		map.fond_sound = Picture("MapMusicIcon", go, "music_on");
 		map.sound_on = Art("sound_on");

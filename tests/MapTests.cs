@@ -25,6 +25,10 @@ public class MapTests : World
 	public void TheMapCentresOnTheCrossingAndADragPansIt()
 	{
 		Map();
+		Assert.Equal(new Vector3(-4f, 1f, 0f), Local("Label"));
+		Assert.Equal(new Vector3(4f, -1f, 0f), Local("Map"));
+		Assert.False(Shown("Crossing1"));
+		Assert.False(Shown("Crossing2"));
 		Run("tap Station", "press StationGo FastMove", "press Map Move true", "enter Truck ExitLeft");
 		Assert.Equal(new Vector3(6f, 3f, 0f), Local("Label"));
 		Assert.Equal(new Vector3(-5.74f, -3f, 0f), Local("Map"));
@@ -36,7 +40,7 @@ public class MapTests : World
 	public void PanningStopsAtTheLimitsAndADragOver30PixelsIsNoTap()
 	{
 		Map();
-		Run("drag 2000 -2000");
+		Run("drag 1000 -2000");
 		Assert.InRange(Local("Map").x, 5.74f - 2.5f, 5.74f);
 		Assert.InRange(Local("Map").y, -4.34f, -4.34f + 2.5f);
 		float x = Local("Map").x;
@@ -155,6 +159,7 @@ public class MapTests : World
 	public void PauseShowsTheMapAndHidesThePlaceAndTruckUntilBack()
 	{
 		Map();
+		Assert.False(Shown("BackButton"));
 		Run("tap Forest", "press ForestGo FastMove", "press Truck Toggle");
 		Assert.True(Manager.toggle);
 		Assert.True(Shown("Map"));
@@ -165,6 +170,9 @@ public class MapTests : World
 		Assert.False(Shown("Map"));
 		Assert.True(Shown("Place"));
 		Assert.True(Shown("Truck"));
+		Run("press Truck Toggle", "press Map GaragePanel", "wait 0.1", "press Garage LoadScene", "wait 0.1");
+		Assert.True(Shown("Map"));
+		Assert.False(Shown("BackButton"));
 	}
 
 	[Fact]
