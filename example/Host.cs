@@ -95,6 +95,10 @@ public static class Host
 					Engine.Frame();
 				}
 				return "";
+			case "pause":
+				Engine.SendEveryone("OnApplicationPause", true);
+				Engine.SendEveryone("OnApplicationPause", false);
+				return After("");
 			case "show": return word.Length > 1 ? Show(Find(word[1])) : State();
 			case "quit":
 				Application.Quit();

@@ -53,7 +53,7 @@ public class BackgroundTests : World
 		Manager.sound = 1;
 		Manager.fond_sound = 1;
 		Manager.trailer_number = 1;
-		Manager.manager.Save();
+		Run("pause");
 
 		ResetStatics();
 		NewGame();
