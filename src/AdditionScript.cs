@@ -122,7 +122,10 @@ public class AdditionScript : MonoBehaviour
                     }
                     add_txt.text = (Manager.add_count / 2).ToString();
                 }
-                // Skipped results also land here and clear flag, so another ad can be requested.
+                flag = false;
+                break;
+
+            case ShowResult.Skipped:
                 flag = false;
                 break;
 

@@ -38,6 +38,7 @@ public class ControlScript : MonoBehaviour {
 	private TrailerScript trailer_platform, transport_platform;
 
 	private Slider transmission_slider;
+	private Coroutine fuel_routine;
 
 	void Awake() {
 		body = GetComponent<Rigidbody2D>();
@@ -174,8 +175,7 @@ public class ControlScript : MonoBehaviour {
 	void SceneUpdate(int scene_count) {
 		// vehicle update -> cause of some bugs
 		transform.localPosition = new Vector3(0f, 0f, 0f);
-		// The all-zero quaternion is passed as it is written here, not as identity.
-		transform.localRotation = new Quaternion(0f, 0f, 0f, 0f);
+		transform.localRotation = Quaternion.identity;
 
 		if (trailer_transform != null) {
 			trailer_transform.position = trailer_fix.position;
@@ -504,7 +504,10 @@ public class ControlScript : MonoBehaviour {
 	public void BuyFuel(bool add_fuel) {
 		if (add_fuel) {
 			fuel_bool = true;
-			StartCoroutine(AddFuel());
+			if (fuel_routine != null) {
+				StopCoroutine(fuel_routine);
+			}
+			fuel_routine = StartCoroutine(AddFuel());
 		} else {
 			fuel_bool = false;
 		}

@@ -37,7 +37,7 @@ public class ExpedientScript : MonoBehaviour {
 		while (position.x + cargo_size[factory_area].x / 2 < -19f && unit > 0) {
 			while (position.y + cargo_size[factory_area].y / 2 < 6f && unit > 0) {
 				unit--;
-				Transform dummy = Instantiate(cargo_prefab[factory_area], position, new Quaternion(0f, 0f, 0f, 0f)).transform;
+				Transform dummy = Instantiate(cargo_prefab[factory_area], position, Quaternion.identity).transform;
 				dummy.transform.parent = transform;
 				position.y+= cargo_size[factory_area].y;
 			}

@@ -176,6 +176,8 @@ public class GameScript : MonoBehaviour
                 }
                 else
                 {
+                    Manager.cargo = new int[80];
+                    progress = new int[80];
                     Manager.cash = 300000;
                     Manager.fast = 100;
 
@@ -1133,7 +1135,7 @@ public class GameScript : MonoBehaviour
         // add_count, cash, fast, transport_number, trailer_number, cycle and fond_sound. The
         // trailing "0" at index 9 is written but never read.
         string[] value3 = new string[10]{Manager.sound.ToString(), Manager.add_no.ToString(), Manager.add_count.ToString(),
-        Mathf.Round(Manager.cash).ToString(),Manager.fast.ToString(),Manager.transport_number.ToString(),Manager.trailer_number.ToString(),
+        Manager.cash.ToString(),Manager.fast.ToString(),Manager.transport_number.ToString(),Manager.trailer_number.ToString(),
         cycle.ToString(),Manager.fond_sound.ToString(),"0"};
 
         List<string> value3List = new List<string>(value3);

@@ -12,6 +12,6 @@ public class SpringScript : MonoBehaviour
     void OnEnable() 
     {
         transform.localPosition = start_position;
-        transform.rotation = new Quaternion(0, 0, 0, 0);
+        transform.rotation = Quaternion.identity;
     }
 }

@@ -48,7 +48,7 @@ public class BackgroundTests : World
 	{
 		NewGame();
 		Manager.cargo[7] = 9;
-		Manager.cash = 4500;
+		Manager.cash = 123456789;
 		Manager.fast = 12;
 		Manager.sound = 1;
 		Manager.fond_sound = 1;
@@ -59,7 +59,7 @@ public class BackgroundTests : World
 		NewGame();
 		Assert.Equal(9, Manager.cargo[7]);
 		Assert.Equal(20, Manager.cargo[0]);
-		Assert.Equal(4500, Manager.cash);
+		Assert.Equal(123456789, Manager.cash);
 		Assert.Equal(12, Manager.fast);
 		Assert.Equal(1, Manager.fond_sound);
 		Assert.Equal(1, Manager.trailer_number);
@@ -70,6 +70,14 @@ public class BackgroundTests : World
 	[Fact]
 	public void OldJsonSaveIsConvertedOnce()
 	{
+		PlayerPrefs.SetString("Place", "");
+		NewGame();
+		Assert.Equal(80, Manager.cargo.Length);
+		Assert.Equal("300000", PlayerPrefs.GetString("abolishing").Split(',')[3]);
+
+		Engine.Reset();
+		Engine.Prefs(null);
+		ResetStatics();
 		PlayerPrefs.SetString("Place", "{\"cargo\":[5,6,7],\"progress\":[1],\"score\":40,\"cash\":900,\"add_unit\":6}");
 		NewGame();
 		Assert.False(PlayerPrefs.HasKey("Place"));

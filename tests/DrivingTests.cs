@@ -284,7 +284,7 @@ public class DrivingTests : World
 	public void AnExitShowsTheMapAndTheNextSceneResetsTruckAndCameraAndSaves()
 	{
 		Drive("Forest");
-		Run("move Truck 20 3", "press Camera Trailer", "enter Truck ExitRight");
+		Run("move Truck 20 3", "turn Truck 30", "press Camera Trailer", "enter Truck ExitRight");
 		Assert.Equal(0, SceneScript.crossway);
 		Assert.True(Shown("Map"));
 		Assert.False(Shown("BackButton"));
@@ -294,6 +294,7 @@ public class DrivingTests : World
 		Assert.Equal(8, Scene());
 		Assert.True(Host.Find("BackButton").activeSelf);
 		Assert.Equal(Vector3.zero, Host.Find("Truck").transform.localPosition);
+		Assert.Equal(Quaternion.identity, Host.Find("Truck").transform.localRotation);
 		Run("wait 2");
 		Assert.Equal(-3f, Host.Find("Camera").transform.position.x, 1);
 		Assert.Equal("5", PlayerPrefs.GetString("firewood").Split(',')[7]);

@@ -36,6 +36,7 @@ public class ExtraTests : World
 	{
 		Extra();
 		Manager.manager.add_time = 90;
+		Ad(ShowResult.Skipped);
 		Ad(ShowResult.Finished);
 		Assert.Equal(2, Manager.add_count);
 		Assert.Equal(12, Manager.fast);

@@ -135,8 +135,10 @@ public class GarageTests : World
 		Run("press Garage Back");
 		Assert.True(Shown("TruckPanel"));
 		Assert.False(Shown("TrailerModel1"));
+		Run("press Garage Trailer 0", "press Garage NextTrailer -1");
+		Assert.True(Shown("NoTrailer"));
 
-		Run("press Garage Trailer 2", "wait 0.1");
+		Run("press Garage Back", "press Garage Trailer 2", "wait 0.1");
 		Assert.Equal(3, Scene());
 		Assert.Equal(-1, Manager.trailer_number);
 	}

@@ -59,7 +59,6 @@ namespace UnityEngine
 
 		public static Quaternion operator *(Quaternion a, Quaternion b)
 		{
-			a = a.Usable(); b = b.Usable();
 			return new Quaternion(
 				a.w * b.x + a.x * b.w + a.y * b.z - a.z * b.y,
 				a.w * b.y + a.y * b.w + a.z * b.x - a.x * b.z,
@@ -69,7 +68,6 @@ namespace UnityEngine
 
 		public static Vector3 operator *(Quaternion q, Vector3 v)
 		{
-			q = q.Usable();
 			Vector3 u = new Vector3(q.x, q.y, q.z);
 			Vector3 t = Cross(u, v) * 2f;
 			return v + t * q.w + Cross(u, t);
@@ -77,10 +75,7 @@ namespace UnityEngine
 
 		static Vector3 Cross(Vector3 a, Vector3 b) { return new Vector3(a.y * b.z - a.z * b.y, a.z * b.x - a.x * b.z, a.x * b.y - a.y * b.x); }
 
-		// Unity treats the all-zero quaternion that the scripts assign as no rotation.
-		Quaternion Usable() { return x == 0f && y == 0f && z == 0f && w == 0f ? identity : this; }
-
-		public static Quaternion Inverse(Quaternion q) { q = q.Usable(); return new Quaternion(-q.x, -q.y, -q.z, q.w); }
+		public static Quaternion Inverse(Quaternion q) { return new Quaternion(-q.x, -q.y, -q.z, q.w); }
 
 		static Quaternion Axis(float degrees, int axis)
 		{
@@ -96,7 +91,7 @@ namespace UnityEngine
 		{
 			get
 			{
-				Quaternion q = Usable();
+				Quaternion q = this;
 				double sx = Math.Clamp(2.0 * (q.w * q.x - q.y * q.z), -1.0, 1.0);
 				double ex = Math.Asin(sx);
 				double ey = Math.Atan2(2.0 * (q.w * q.y + q.x * q.z), 1.0 - 2.0 * (q.x * q.x + q.y * q.y));

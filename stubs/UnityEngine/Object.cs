@@ -207,6 +207,8 @@ namespace UnityEngine
 			Engine.Step(this, started_routine);
 			return started_routine;
 		}
+
+		public void StopCoroutine(Coroutine routine) { routines.Remove(routine); }
 	}
 
 	public sealed class Coroutine

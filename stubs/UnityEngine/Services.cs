@@ -85,6 +85,6 @@ namespace UnityEngine
 
 	public static class JsonUtility
 	{
-		public static T FromJson<T>(string json) { return JsonSerializer.Deserialize<T>(json, new JsonSerializerOptions { IncludeFields = true }); }
+		public static T FromJson<T>(string json) { return string.IsNullOrEmpty(json) ? default(T) : JsonSerializer.Deserialize<T>(json, new JsonSerializerOptions { IncludeFields = true }); }
 	}
 }
