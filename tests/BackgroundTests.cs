@@ -70,14 +70,6 @@ public class BackgroundTests : World
 	[Fact]
 	public void OldJsonSaveIsConvertedOnce()
 	{
-		PlayerPrefs.SetString("Place", "");
-		NewGame();
-		Assert.Equal(80, Manager.cargo.Length);
-		Assert.Equal("300000", PlayerPrefs.GetString("abolishing").Split(',')[3]);
-
-		Engine.Reset();
-		Engine.Prefs(null);
-		ResetStatics();
 		PlayerPrefs.SetString("Place", "{\"cargo\":[5,6,7],\"progress\":[1],\"score\":40,\"cash\":900,\"add_unit\":6}");
 		NewGame();
 		Assert.False(PlayerPrefs.HasKey("Place"));
@@ -91,6 +83,14 @@ public class BackgroundTests : World
 		NewGame();
 		Assert.Equal(6, Manager.cargo[1]);
 		Assert.Equal(900, Manager.cash);
+
+		// An old save that cannot be read still starts a game that saves.
+		PlayerPrefs.DeleteKey("firewood");
+		PlayerPrefs.SetString("Place", "");
+		ResetStatics();
+		NewGame();
+		Assert.Equal(80, Manager.cargo.Length);
+		Assert.Equal("300000", PlayerPrefs.GetString("abolishing").Split(',')[3]);
 	}
 
 	[Fact]
