@@ -8,7 +8,7 @@ public class BackgroundScript : MonoBehaviour
     public Transform[] background;
     public float[] speed;
     private float position_player;
-    private Vector3 posiiton_background;
+    private Vector3 position_background;
     private Transform player;
 
     private void Awake()
@@ -32,8 +32,8 @@ public class BackgroundScript : MonoBehaviour
         {
             // Each layer's x is the camera x times its speed factor; 0 keeps it still on
             // screen-world and smaller values look farther away.
-            posiiton_background.x = position_player * speed[i];
-            background[i].position = posiiton_background;
+            position_background.x = position_player * speed[i];
+            background[i].position = position_background;
         }
     }
 }

@@ -142,14 +142,14 @@ public class MapScripts : MonoBehaviour
 			}
 		}
 	}
-	public void CheckPlace(int map_lable, int area, int scene)
+	public void CheckPlace(int map_label, int area, int scene)
 	{
-		dummy_label = map_lable;
+		dummy_label = map_label;
 		dummy_area = area;
 		dummy_scene = scene;
 		// Entering the place where the truck already is happens at once and is free; otherwise the
 		// travel panel opens.
-		if (crossway_label == map_lable)
+		if (crossway_label == map_label)
 		{
 			ExpedientScript.factory_area = area; // выбор области на производстве
 			Manager.NewScene(scene);
