@@ -1,4 +1,3 @@
-using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -20,7 +19,6 @@ public class FeatureScript : MonoBehaviour {
 	int unit;
 	public int[] save_unit;
     string[] save_string;
-    List<string> save_list = new List<string>();
 
     void OnEnable() {
 		if (PlayerPrefs.HasKey(save)) {
@@ -158,9 +156,7 @@ public class FeatureScript : MonoBehaviour {
         {
             save_string[i] = save_unit[i].ToString();
         }
-        save_list.Clear();
-        save_list = new List<string>(save_string);
-		PlayerPrefs.SetString(save, string.Join(",", save_list.ToArray()));
+		PlayerPrefs.SetString(save, string.Join(",", save_string));
 		PlayerPrefs.Save();
 	}
 }

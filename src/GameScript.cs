@@ -1,4 +1,3 @@
-using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using UnityEngine.Advertisements;
@@ -1114,11 +1113,9 @@ public class GameScript : MonoBehaviour
             value1[i] = Manager.cargo[i].ToString();
         }
 
-        List<string> value1List = new List<string>(value1);
-       
         // cargo is written with its current length, and Awake sizes the array from the stored
         // count. Indices must therefore stay below that length.
-        PlayerPrefs.SetString("firewood", string.Join(",", value1List.ToArray()));
+        PlayerPrefs.SetString("firewood", string.Join(",", value1));
 
         string[] value2 = new string[progress.Length];
 
@@ -1127,9 +1124,7 @@ public class GameScript : MonoBehaviour
             value2[i] = progress[i].ToString();
         }
 
-        List<string> value2List = new List<string>(value2);
-
-        PlayerPrefs.SetString("fraudulently", string.Join(",", value2List.ToArray()));
+        PlayerPrefs.SetString("fraudulently", string.Join(",", value2));
 
         // The field order must match the parse order in Awake: index 0 is sound, then add_no,
         // add_count, cash, fast, transport_number, trailer_number, cycle and fond_sound. The
@@ -1138,9 +1133,7 @@ public class GameScript : MonoBehaviour
         Manager.cash.ToString(),Manager.fast.ToString(),Manager.transport_number.ToString(),Manager.trailer_number.ToString(),
         cycle.ToString(),Manager.fond_sound.ToString(),"0"};
 
-        List<string> value3List = new List<string>(value3);
-
-        PlayerPrefs.SetString("abolishing", string.Join(",", value3List.ToArray()));
+        PlayerPrefs.SetString("abolishing", string.Join(",", value3));
 
         PlayerPrefs.Save();
     }

@@ -1,4 +1,3 @@
-using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
@@ -357,16 +356,14 @@ public class GarageScript : MonoBehaviour
 		{
 			save_local[i] = save_transport[i].ToString();
 		}
-		List<string> flag = new List<string>(save_local);
-		PlayerPrefs.SetString("Button", string.Join(",", flag.ToArray()));
+		PlayerPrefs.SetString("Button", string.Join(",", save_local));
 
 		string[] save_local_space = new string[save_trailer.Length];
 		for (int i = 0; i < save_trailer.Length; i++)
 		{
 			save_local_space[i] = save_trailer[i].ToString();
 		}
-		List<string> flag_space = new List<string>(save_local_space);
-		PlayerPrefs.SetString("Space", string.Join(",", flag_space.ToArray()));
+		PlayerPrefs.SetString("Space", string.Join(",", save_local_space));
 		PlayerPrefs.Save();
 	}
 	public void LoadScene()
