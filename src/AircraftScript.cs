@@ -33,7 +33,7 @@ public class AircraftScript : MonoBehaviour
             part = Instantiate(pool);
             part.GetComponent<SkydiverScript>().replace = this;
             part.transform.parent = transform.parent;
-            package.Push(part.gameObject);
+            package.Push(part);
             part.SetActive(false);
         }
         // total is the pool size and unit the number of skydivers out; when unit exceeds total one
@@ -59,7 +59,7 @@ public class AircraftScript : MonoBehaviour
                 part = Instantiate(pool);
                 part.GetComponent<SkydiverScript>().replace = this;
                 part.transform.parent = transform.parent;
-                package.Push(part.gameObject);
+                package.Push(part);
                 part.SetActive(false);
             }
             // The stack always holds at least one object here, because a new one was pushed

@@ -11,7 +11,7 @@ public class CargoInfo : MonoBehaviour
     {
         gameObject.SetActive(true);
         // Stored sizes are scaled by 0.62 and rounded to two decimals, e.g. x 10 shows 6.2.
-        is_size.text = (Mathf.Round(info[cargo].x * 0.62f * 100) / 100 + " x " + Mathf.Round(info[cargo].y * 0.62f * 100) / 100).ToString();
+        is_size.text = Mathf.Round(info[cargo].x * 0.62f * 100) / 100 + " x " + Mathf.Round(info[cargo].y * 0.62f * 100) / 100;
         // Mass is scaled by 0.12, e.g. z 50 shows 6.
         is_mass.text = (Mathf.Round(info[cargo].z * 0.12f * 100) / 100).ToString();
         is_price.text = price[cargo].ToString();

@@ -23,7 +23,7 @@ public class CashScript : MonoBehaviour
         }
         else
         {
-            cash.text = (Mathf.Round(Manager.cash / 3000) + "K").ToString();
+            cash.text = Mathf.Round(Manager.cash / 3000) + "K";
         }
         // Shown score is fast divided by 4, so each ad's +8 adds 2.
         score.text = (Manager.fast / 4).ToString();

@@ -45,8 +45,8 @@ public class ConveyerScript : MonoBehaviour {
 			// not decrease the stock count.
 			rest = 0.6f;
 			Transform dummy = Instantiate(cargo_prefab[factory_area]).transform;
-			dummy.transform.parent = transform.parent;
-			dummy.transform.position = transform.position;
+			dummy.parent = transform.parent;
+			dummy.position = transform.position;
 			dummy.gameObject.SetActive(true);
 		}
 	}

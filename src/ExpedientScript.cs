@@ -38,7 +38,7 @@ public class ExpedientScript : MonoBehaviour {
 			while (position.y + cargo_size[factory_area].y / 2 < 6f && unit > 0) {
 				unit--;
 				Transform dummy = Instantiate(cargo_prefab[factory_area], position, Quaternion.identity).transform;
-				dummy.transform.parent = transform;
+				dummy.parent = transform;
 				position.y+= cargo_size[factory_area].y;
 			}
 			position.x+= cargo_size[factory_area].x;

@@ -17,23 +17,23 @@ public class FactoryScript : MonoBehaviour {
 	/// table.
 	/// </summary>
 	void Awake() {
-		factory_name.text = LanguageBase.language.factory[factory_index].ToString();
+		factory_name.text = LanguageBase.language.factory[factory_index];
 		if (export != null) {
-			export.text = LanguageBase.language.txt[15].ToString();
+			export.text = LanguageBase.language.txt[15];
 		}
 		if (import != null) {
-			import.text = LanguageBase.language.txt[14].ToString();
+			import.text = LanguageBase.language.txt[14];
 		}
 		for (int i = 0; i < cargo_name.Length; i++) {
-			cargo_name[i].text = LanguageBase.language.cargo[name_index[i]].ToString();
+			cargo_name[i].text = LanguageBase.language.cargo[name_index[i]];
 		}
 		if (load != null) {
 			for (int i = 0; i < load.Length; i++) {
-				load[i].text = LanguageBase.language.txt[16].ToString();
+				load[i].text = LanguageBase.language.txt[16];
 			}
 		}
 		if (unload != null) {
-			unload.text = LanguageBase.language.txt[17].ToString();
+			unload.text = LanguageBase.language.txt[17];
 		}
 	}
 

@@ -7,6 +7,6 @@ public class LanguageScript : MonoBehaviour
 	{
 		// Reads LanguageBase.language, so a language object must already exist, which LogoScript
 		// creates.
-		GetComponent<Text>().text = LanguageBase.language.txt[num].ToString();
+		GetComponent<Text>().text = LanguageBase.language.txt[num];
 	}
 }

@@ -15,6 +15,6 @@ public class OtherScript : MonoBehaviour
 	}
 	void Update()
 	{
-		part.transform.Translate(-1f * Time.deltaTime, 0.2f * Time.deltaTime, 0);
+		part.Translate(-1f * Time.deltaTime, 0.2f * Time.deltaTime, 0);
 	}
 }

@@ -13,7 +13,7 @@ public class SkydiverScript : MonoBehaviour
 
 	void Update()
     {
-		part.transform.Translate(0f, -0.5f * Time.deltaTime, 0f);
+		part.Translate(0f, -0.5f * Time.deltaTime, 0f);
 		if(rest > 0f) {
 			rest -= Time.deltaTime;
 		}
