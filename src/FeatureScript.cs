@@ -33,7 +33,7 @@ public class FeatureScript : MonoBehaviour {
         }
 		else {
 			save_unit = new int[6];
-            for (int i = 0; i < 6; i++)
+            for (int i = 0; i < save_unit.Length; i++)
             {
                 save_unit[i] = 0;
             }
@@ -152,7 +152,7 @@ public class FeatureScript : MonoBehaviour {
 	public void Save() {
         // Only the first six slots are written, whatever the length of save_unit.
         save_string = new string[6];
-        for (int i = 0; i < 6; i++)
+        for (int i = 0; i < save_string.Length; i++)
         {
             save_string[i] = save_unit[i].ToString();
         }

@@ -59,8 +59,7 @@ public static class Manager
 	{
 		toggle = false;
 		scene_number = load_scene;
-		int number = load_scene + 4;
-		SceneManager.LoadScene(number);
+		SceneManager.LoadScene(load_scene + 4);
 		direction_transport.SetActive(true);
 		direction_map.SetActive(false);
 		if (SceneUpdate != null)
