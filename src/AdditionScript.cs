@@ -70,8 +70,8 @@ public class AdditionScript : MonoBehaviour
 
     public void ShowRewardedAd()
     {
-        // flag blocks a second Show while an ad is already playing; it is cleared only in
-        // HandleShowResult.
+        // flag blocks a second Show while an ad is already playing; it is cleared in
+        // HandleShowResult and when the panel is enabled again.
         if (!flag)
         {
             if (Advertisement.IsReady("rewardedVideo"))

@@ -30,8 +30,8 @@ public class BackgroundScript : MonoBehaviour
         position_player = player.position.x;
         for (int i = 0; i < background.Length; i++)
         {
-            // Each layer's x is the camera x times its speed factor; 0 keeps it still on
-            // screen-world and smaller values look farther away.
+            // Each layer's x is the camera x times its speed factor; 0 keeps it still in the
+            // world, 1 still on screen, and values nearer 1 look farther away.
             position_background.x = position_player * speed[i];
             background[i].position = position_background;
         }

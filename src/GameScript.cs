@@ -122,7 +122,7 @@ public class GameScript : MonoBehaviour
         else
         {
             // This key marks data kept through UsedSave instead of the comma lists. It is
-            // converted once and then deleted at line 145, so it is never loaded twice.
+            // converted once and then deleted below, so it is never loaded twice.
             if (PlayerPrefs.HasKey("Place"))
             {
                 GameObject sav = new GameObject("LoadSave");
@@ -606,8 +606,8 @@ public class GameScript : MonoBehaviour
             if(cycle == 5)
             {
                 // All three inputs must be above zero to enter this block. The unclamped
-                // decrements of 43, 44 and 45 at lines 574 to 588 rely on that check to keep those
-                // stocks from going negative.
+                // decrements of 43, 44 and 45 just below rely on that check to keep those stocks
+                // from going negative.
                 if(Manager.cargo[43] > 0 && Manager.cargo[44] > 0 && Manager.cargo[45] > 0)
                 {
                     if (Manager.cargo[5] < max_cargo[5])
