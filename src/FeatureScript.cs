@@ -72,8 +72,8 @@ public class FeatureScript : MonoBehaviour {
 
 	public void Info(int _unit) {
 		GameObject[] finish = GameObject.FindGameObjectsWithTag("Finish");
-		foreach (GameObject coc in finish)
-            coc.SetActive(false);
+		foreach (GameObject panel in finish)
+            panel.SetActive(false);
         unit = _unit;
 		info_image.sprite = image[unit];
 		// Info texts start at index 5 of the language table, so slot 0 uses txt[5].

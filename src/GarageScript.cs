@@ -392,9 +392,9 @@ public class GarageScript : MonoBehaviour
 		// Every active object tagged "Finish" is treated as a closable panel.
 		// FindGameObjectsWithTag finds only active objects.
 		GameObject[] unit = GameObject.FindGameObjectsWithTag("Finish");
-		foreach (GameObject i in unit)
+		foreach (GameObject panel in unit)
 		{
-			i.SetActive(false);
+			panel.SetActive(false);
 		}
 	}
 	public void Finish()

@@ -58,9 +58,9 @@ public class MapScripts : MonoBehaviour
 		{
 			ClosePanel();
 			GameObject[] unit = GameObject.FindGameObjectsWithTag("Respawn");
-			foreach (GameObject i in unit)
+			foreach (GameObject panel in unit)
 			{
-				i.SetActive(false);
+				panel.SetActive(false);
 			}
 			road_label = ArrowScript.road_label;
 			// A negative crossway means the truck is on a road, so the label uses label_road
@@ -227,9 +227,9 @@ public class MapScripts : MonoBehaviour
 	void ClosePanel()
 	{
 		GameObject[] unit = GameObject.FindGameObjectsWithTag("Finish");
-		foreach (GameObject i in unit)
+		foreach (GameObject panel in unit)
 		{
-			i.SetActive(false);
+			panel.SetActive(false);
 		}
 	}
 	public void Toggle()

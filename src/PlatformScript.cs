@@ -21,12 +21,12 @@ public class PlatformScript : MonoBehaviour
 	{
 		scene_number = scene.buildIndex;
 		CargoScript[] cargo = GetComponentsInChildren<CargoScript>();
-		foreach (CargoScript index in cargo)
+		foreach (CargoScript cargo_script in cargo)
         {
-			if (index.GetComponent<FixedJoint2D>() != null)
+			if (cargo_script.GetComponent<FixedJoint2D>() != null)
             {
-				index.GetComponent<FixedJoint2D>().enabled = false;
-				index.gameObject.layer = 9;
+				cargo_script.GetComponent<FixedJoint2D>().enabled = false;
+				cargo_script.gameObject.layer = 9;
 			}
 		}
 	}
